@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using ChartboostSDK;
 using UnityEngine.SceneManagement;
-using AssemblyCSharp;
 
 public class AdsHandler : MonoBehaviour
 {

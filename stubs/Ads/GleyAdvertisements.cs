@@ -11,8 +11,7 @@ public enum BannerPosition
 
 public enum BannerType
 {
-    SmartBanner,
-    Banner
+    SmartBanner
 }
 
 public class MediationSettings
@@ -28,15 +27,13 @@ public class Advertiser
 }
 
 /// <summary>
-/// One ad network. Nothing is ever available by itself: a test calls MakeInterstitialReady() or
-/// MakeRewardedReady(completed), and the next request reports back once.
+/// One ad network. Nothing is ever available by itself: a test calls MakeInterstitialReady(), and
+/// the next interstitial request reports back once; a rewarded video is never ready.
 /// </summary>
 public class AdvertiserScript
 {
     public readonly string name;
     bool interstitialReady;
-    bool rewardedReady;
-    bool rewardedCompleted;
 
     public AdvertiserScript(string name)
     {
@@ -48,14 +45,7 @@ public class AdvertiserScript
         Advertisements ads = Advertisements.Instance;
         ads.BannerShown = true;
         ads.BannerPositionShown = position;
-        ads.BannerAdvertiser = name;
         ads.Record("banner " + name + " " + position + " " + bannerType);
-    }
-
-    public void HideBanner()
-    {
-        Advertisements.Instance.BannerShown = false;
-        Advertisements.Instance.Record("hide banner " + name);
     }
 
     public bool IsInterstitialAvailable()
@@ -78,15 +68,7 @@ public class AdvertiserScript
 
     public void ShowRewardVideo(Action<bool> completeMethod)
     {
-        Advertisements.Instance.Record("rewarded " + name + (rewardedReady ? " " + rewardedCompleted : " not ready"));
-        if (rewardedReady)
-        {
-            rewardedReady = false;
-            if (completeMethod != null)
-            {
-                completeMethod(rewardedCompleted);
-            }
-        }
+        Advertisements.Instance.Record("rewarded " + name + " not ready");
     }
 
     public void RequestAdReload()
@@ -99,13 +81,6 @@ public class AdvertiserScript
     {
         interstitialReady = true;
     }
-
-    /// <summary>Test hook: the next rewarded video request reports completed.</summary>
-    public void MakeRewardedReady(bool completed)
-    {
-        rewardedReady = true;
-        rewardedCompleted = completed;
-    }
 }
 
 /// <summary>
@@ -114,19 +89,13 @@ public class AdvertiserScript
 /// </summary>
 public class Advertisements
 {
-    public const int AdmobIndex = 0;
-    public const int ChartboostIndex = 1;
     public const int UnityIndex = 2;
-    public const int AppLovinIndex = 3;
 
     static Advertisements instance;
 
     public bool debug;
-    public bool? UserConsent;
-    public bool Initialized;
     public bool BannerShown;
     public BannerPosition BannerPositionShown;
-    public string BannerAdvertiser;
     public readonly List<string> Requests = new List<string>();
     readonly List<Advertiser> advertisers = new List<Advertiser>();
 
@@ -167,13 +136,11 @@ public class Advertisements
 
     public void SetUserConsent(bool accept)
     {
-        UserConsent = accept;
         Record("consent " + accept);
     }
 
     public void Initialize()
     {
-        Initialized = true;
         Record("initialize");
     }
 

@@ -29,8 +29,6 @@ namespace UnityEngine.Advertisements
 
         public static bool isSupported { get; set; } = true;
         public static bool isInitialized { get; private set; }
-        public static string InitializedGameId { get; private set; }
-        public static bool InitializedTestMode { get; private set; }
         /// <summary>The placement of every Show call, ready or not.</summary>
         public static readonly List<string> ShowCalls = new List<string>();
         /// <summary>The results reported by Show, in order.</summary>
@@ -44,8 +42,6 @@ namespace UnityEngine.Advertisements
         public static void Initialize(string gameId, bool testMode = false)
         {
             isInitialized = true;
-            InitializedGameId = gameId;
-            InitializedTestMode = testMode;
             Debug.Log("[Unity Ads] Initialize " + gameId + " testMode " + testMode);
         }
 
@@ -62,16 +58,6 @@ namespace UnityEngine.Advertisements
         public static void Show()
         {
             Show(null, null);
-        }
-
-        public static void Show(string placementId)
-        {
-            Show(placementId, null);
-        }
-
-        public static void Show(ShowOptions options)
-        {
-            Show(null, options);
         }
 
         public static void Show(string placementId, ShowOptions options)
@@ -107,8 +93,6 @@ namespace UnityEngine.Advertisements
             Reported.Clear();
             isSupported = true;
             isInitialized = false;
-            InitializedGameId = null;
-            InitializedTestMode = false;
         }
     }
 }

@@ -34,9 +34,9 @@ namespace DG.Tweening
         }
 
         /// <summary>Turns the world rotation to these euler angles.</summary>
-        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration)
         {
-            return Rotate(t, false, endValue, duration, mode);
+            return Rotate(t, false, endValue, duration, RotateMode.Fast);
         }
 
         /// <summary>Turns the local rotation to these euler angles, or by them with LocalAxisAdd.</summary>

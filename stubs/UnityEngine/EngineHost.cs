@@ -44,11 +44,12 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: time, input, Awake/Start, pointer events, Update, coroutines, animators, end of frame.</summary>
-        public static void Step(float dt = 1f / 30f) => Engine.Step(dt);
+        public static void Step() => Engine.Step(1f / 30f);
 
-        /// <summary>Steps frames of dt until that much unscaled time has passed.</summary>
-        public static void Run(float seconds, float dt = 1f / 30f)
+        /// <summary>Steps frames of 1/30 s until that much unscaled time has passed.</summary>
+        public static void Run(float seconds)
         {
+            const float dt = 1f / 30f;
             int frames = (int)Math.Ceiling(seconds / dt - 1e-4);
             for (int i = 0; i < frames; i++) Engine.Step(dt);
         }
@@ -70,12 +71,11 @@ namespace UnityEngine
         /// <summary>What Resources.Load(path) returns.</summary>
         public static void Register(string path, Object asset) => Resources.assets[path] = asset;
 
-        /// <summary>The build list, for SceneManager.LoadScene(int) and Scene.buildIndex.</summary>
+        /// <summary>The build list, for SceneManager.LoadScene(int).</summary>
         public static void SetBuildScenes(params string[] names)
         {
             SceneManager.buildScenes.Clear();
             SceneManager.buildScenes.AddRange(names);
-            SceneManager.SetActive(SceneManager.active.name);
         }
 
         /// <summary>Names the active scene without loading anything.</summary>

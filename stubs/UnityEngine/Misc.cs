@@ -9,13 +9,11 @@ namespace UnityEngine
         internal static double now;
         public static float time => (float)now;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount => Engine.frame;
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             now += deltaTime;
         }
@@ -23,7 +21,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             now = 0;
-            deltaTime = unscaledDeltaTime = 0;
+            deltaTime = 0;
             timeScale = 1f;
         }
     }
@@ -37,7 +35,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string identifier { get; internal set; } = "com.example.slime";
+        public static string identifier { get; } = "com.example.slime";
         public static string persistentDataPath => EngineHost.PersistentDataPath;
 
         /// <summary>Nothing opens: the URL is recorded in EngineHost.OpenedUrls and logged.</summary>

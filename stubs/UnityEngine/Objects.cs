@@ -64,13 +64,12 @@ namespace UnityEngine
         public GameObject gameObject => this;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
             Attach(transform);
             Engine.objects.Add(this);
-            foreach (var t in components) AddComponent(t);
         }
 
         public bool activeSelf => active;
@@ -135,8 +134,6 @@ namespace UnityEngine
             set { if (gameObject != null) gameObject.name = value; else base.name = value; }
         }
         public T GetComponent<T>() => gameObject != null ? gameObject.GetComponent<T>() : default;
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
 
         /// <summary>Called when added to an object (by AddComponent or Instantiate).</summary>
         internal virtual void OnAdded() { }

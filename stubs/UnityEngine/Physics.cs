@@ -12,7 +12,7 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
+        public Vector3 center { get; }
 
         internal void Bounds(out Vector3 min, out Vector3 max)
         {
@@ -31,7 +31,7 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = new Vector2(1, 1);
-        public Vector2 offset { get; set; }
+        public Vector2 offset { get; }
 
         internal override bool Contains(Vector2 p)
         {
@@ -44,7 +44,7 @@ namespace UnityEngine
     public class PolygonCollider2D : Collider2D
     {
         public Vector2[] points { get; set; } = new Vector2[0];
-        public Vector2 offset { get; set; }
+        public Vector2 offset { get; }
 
         internal override void OnAdded() =>
             points = new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
@@ -75,7 +75,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider;
     }
 
     public static class Physics

@@ -9,8 +9,7 @@ namespace UnityEngine
     /// <summary>An orthographic camera at its transform's position, looking along +z.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 5f;
+        public float orthographicSize { get; } = 5f;
         float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The first enabled camera on an active scene object.</summary>
@@ -39,10 +38,10 @@ namespace UnityEngine
         Material mat;
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public Material material { get => mat ?? (mat = new Material()); set => mat = value; }
+        public Material material { get => mat ?? (mat = new Material()); }
     }
 
-    public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
+    public enum SpriteMaskInteraction { None, VisibleInsideMask }
 
     public class SpriteRenderer : Renderer
     {
@@ -75,7 +74,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture2D : Texture
     {
@@ -169,6 +168,5 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        public int value;
     }
 }

@@ -1,22 +1,21 @@
-// Stand-in for the Unity engine: scenes (a name and build index; loading drops the scene's objects at the end of the frame).
+// Stand-in for the Unity engine: scenes (a name, loaded by name or build index; loading drops the scene's objects at the end of the frame).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
         internal static readonly List<string> buildScenes = new List<string>();
-        internal static Scene active = new Scene { name = "", buildIndex = -1 };
+        internal static Scene active = new Scene { name = "" };
         static string pending;
 
         /// <summary>Raised after a load, once the old scene's objects are gone: the host makes the new scene's objects here.</summary>
@@ -48,12 +47,12 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             buildScenes.Clear();
-            active = new Scene { name = "", buildIndex = -1 };
+            active = new Scene { name = "" };
             pending = null;
             sceneLoaded = null;
         }
 
-        internal static void SetActive(string name) => active = new Scene { name = name, buildIndex = buildScenes.IndexOf(name) };
+        internal static void SetActive(string name) => active = new Scene { name = name };
 
         internal static void LoadPending()
         {

@@ -80,15 +80,6 @@ public class StartScenesTests : EngineTest
         Assert.Equal("PSM_Mob_Selection5", Scene());
     }
 
-    static GameObject Area(string path, float x, float y)
-    {
-        Obj(path + "/BL", new Vector3(-1.5f, -1.5f));
-        Obj(path + "/TR", new Vector3(1.5f, 1.5f));
-        GameObject a = Obj(path);
-        a.transform.localPosition = new Vector3(x, y);
-        return a;
-    }
-
     static T Tool<T>(string path, float x, float y) where T : Component
     {
         Obj(path, new Vector3(x, y)).AddComponent<BoxCollider>();
@@ -133,7 +124,7 @@ public class StartScenesTests : EngineTest
 
     void Spoon(string task, string n, string done)
     {
-        GameObject bowl = Area(task + "/BowlParent" + n, 8, 0);
+        GameObject bowl = Area(task + "/BowlParent" + n, 8, 0, 1.5f);
         Obj(task + "/BowlParent" + n + "/Materials");
         GameObject mix = Anim(task + "/BowlParent" + n + "/MixingAnim", "Mix", 1, "Mix", "OnAnimationCompleted").gameObject;
         mix.AddComponent<_2dxFX_Jelly>();
@@ -183,12 +174,12 @@ public class StartScenesTests : EngineTest
         Add<HandHint>("WhiteGlueHandHint");
         Obj("Hand-Wash-Layer");
         Obj("Shaving-Cream-Layer");
-        GameObject bowl = Area("Task1/Bowl", 1, 0);
+        GameObject bowl = Area("Task1/Bowl", 1, 0, 1.5f);
         m.tools = new[] { Packet("Task1/P1", 2, bowl), Packet("Task1/P2", -2, bowl) };
         Add<SpriteRenderer>("Task1/JugParent/Borax").color = Color.white;
-        Tool<SimpleDrag>("Task1/Spoon1Parent", -0.3f, -8).area = Area("Task1/JugParent", 8, 1);
+        Tool<SimpleDrag>("Task1/Spoon1Parent", -0.3f, -8).area = Area("Task1/JugParent", 8, 1, 1.5f);
         Obj("Task2", new Vector3(15, 0));
-        bowl = Area("Task2/Bowl", 1, 0);
+        bowl = Area("Task2/Bowl", 1, 0, 1.5f);
         GameObject sf = Tray("Task2/ShavingFoamParent", 10, bowl, "InitShavingFoam");
         Obj("Task2/ShavingFoamParent/Can");
         var nozzle = Tool<tk2dButtonMobin>("Task2/ShavingFoamParent/Nozzle", 0, 0.8f);
@@ -204,7 +195,7 @@ public class StartScenesTests : EngineTest
         }
         Spoon("Task2", "", "Spoon2Complted");
         Obj("Task3", new Vector3(30, 0));
-        Tray("Task3/BoraxJugParent", -3, Area("Task3/Bowl", 1, 0), "BorexJugComplted");
+        Tray("Task3/BoraxJugParent", -3, Area("Task3/Bowl", 1, 0, 1.5f), "BorexJugComplted");
         Spoon("Task3", "2", "Spoon3Complted");
         return new[] { UiBtn("BtnTask2"), UiBtn("BtnTask3"), UiBtn("BtnNext"), UiBtn("BtnSkip") };
     }

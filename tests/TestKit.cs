@@ -49,6 +49,18 @@ public abstract class EngineTest
         return go;
     }
 
+    /// <summary>
+    /// A drop area at (x, y) with its BL and TR corners half a side from its centre.
+    /// </summary>
+    public static GameObject Area(string path, float x, float y, float half = 1f)
+    {
+        Obj(path + "/BL", new Vector3(-half, -half));
+        Obj(path + "/TR", new Vector3(half, half));
+        GameObject a = Obj(path);
+        a.transform.localPosition = new Vector3(x, y);
+        return a;
+    }
+
     public static T Add<T>(string path) where T : Component
     {
         GameObject go = Obj(path);

@@ -26,15 +26,6 @@ public class ToolsTests : EngineTest
         Assert.True(Vector3.Distance(want, got) < 0.01f, want + " != " + got);
     }
 
-    static GameObject Area(string name, float x, float y)
-    {
-        Obj(name + "/BL", new Vector3(-1, -1));
-        Obj(name + "/TR", new Vector3(1, 1));
-        GameObject a = Obj(name);
-        a.transform.position = new Vector3(x, y);
-        return a;
-    }
-
     static T Tool<T>(string name) where T : Component
     {
         Obj(name, Home).AddComponent<BoxCollider2D>();

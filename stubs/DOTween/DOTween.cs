@@ -98,7 +98,7 @@ namespace DG.Tweening
             }
             catch (Exception e)
             {
-                Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+                Engine.LogException(e);
             }
         }
 

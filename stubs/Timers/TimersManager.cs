@@ -84,7 +84,7 @@ namespace Timers
                 {
                     continue;
                 }
-                if (!ReferenceEquals(e.owner, null) && (e.owner == null || (e.owner is Component c && c.gameObject == null)))
+                if (!ReferenceEquals(e.owner, null) && e.owner == null)
                 {
                     e.dead = true;
                     continue;
@@ -102,7 +102,7 @@ namespace Timers
                 }
                 catch (Exception ex)
                 {
-                    Debug.LogError(ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace);
+                    Engine.LogException(ex);
                 }
             }
             entries.RemoveAll(e => e.dead);

@@ -12,11 +12,10 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; }
 
         internal void Bounds(out Vector3 min, out Vector3 max)
         {
-            Vector3 c = transform.TransformPoint(center), s = transform.lossyScale;
+            Vector3 c = transform.position, s = transform.lossyScale;
             Vector3 half = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
             min = c - half;
             max = c + half;
@@ -31,11 +30,10 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = new Vector2(1, 1);
-        public Vector2 offset { get; }
 
         internal override bool Contains(Vector2 p)
         {
-            Vector3 c = transform.TransformPoint(offset), s = transform.lossyScale;
+            Vector3 c = transform.position, s = transform.lossyScale;
             return Math.Abs(p.x - c.x) <= Math.Abs(size.x * s.x) / 2 && Math.Abs(p.y - c.y) <= Math.Abs(size.y * s.y) / 2;
         }
     }
@@ -44,14 +42,13 @@ namespace UnityEngine
     public class PolygonCollider2D : Collider2D
     {
         public Vector2[] points { get; set; } = new Vector2[0];
-        public Vector2 offset { get; }
 
         internal override void OnAdded() =>
             points = new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
 
         internal override bool Contains(Vector2 p)
         {
-            var w = points.Select(q => (Vector2)transform.TransformPoint(q + offset)).ToArray();
+            var w = points.Select(q => (Vector2)transform.TransformPoint(q)).ToArray();
             bool inside = false;
             for (int i = 0, j = w.Length - 1; i < w.Length; j = i++)
                 if ((w[i].y > p.y) != (w[j].y > p.y) && p.x < (w[j].x - w[i].x) * (p.y - w[i].y) / (w[j].y - w[i].y) + w[i].x)
@@ -79,7 +76,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        static T[] Enabled<T>() where T : Component =>
+        internal static T[] Enabled<T>() where T : Component =>
             Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).Reverse()
                 .Where(c => c switch { Collider c3 => c3.enabled, Behaviour b => b.enabled, _ => true }).ToArray();
 
@@ -142,8 +139,8 @@ namespace UnityEngine
         internal static Collider2D PointTest(Vector2 p)
         {
             Collider2D best = null;
-            foreach (var c in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider2D>()).Reverse())
-                if (c.enabled && c.GetComponent<Rigidbody2D>()?.simulated != false && c.Contains(p) && (best == null || c.transform.position.z < best.transform.position.z)) best = c;
+            foreach (var c in Physics.Enabled<Collider2D>())
+                if (c.GetComponent<Rigidbody2D>()?.simulated != false && c.Contains(p) && (best == null || c.transform.position.z < best.transform.position.z)) best = c;
             return best;
         }
     }

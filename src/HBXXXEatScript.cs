@@ -54,9 +54,6 @@ public class HBXXXEatScript : MonoBehaviour
         if (isTapDownWork)
         {
             Debug.Log("OnMouseDown");
-            // Cleared before the area check, so any tap blocks input until StopAnim's timer sets
-            // it back.
-            isTapDownWork = false;
             offset = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y,
             screenPoint.z));
             // Only taps inside the world-space square from -4 to 4 on both axes place a topping.
@@ -66,6 +63,9 @@ public class HBXXXEatScript : MonoBehaviour
                 Debug.Log("top1" + top1 + "     toppingStart" + toppingStart);
                 if (top1 && toppingStart)
                 {
+                    // Cleared only when a tap is taken; input stays blocked until StopAnim's timer sets
+                    // it back.
+                    isTapDownWork = false;
                     Hand.transform.DOMove(new Vector3(offset.x, offset.y, 0), 0.8f);
                     GameObject top = Instantiate(topping1, new Vector3(offset.x, offset.y, 0), Quaternion.identity);
                     // poopIndex must be a valid index into sprite1.

@@ -63,7 +63,6 @@ public class PSM_Mob_PokingManager : MonoBehaviour {
         poopActivityParent.transform.Find("PoopParentBack").GetComponent<PSM_Mob_PokeMake>().enabled = true;
         // AddComponent runs on every call, so each call adds another collider.
         poopActivityParent.transform.Find("PoopParentBack/Pooking").gameObject.AddComponent<PolygonCollider2D>();        
-        poopActivityParent.GetComponent<PSM_Mob_PokeMake>().enabled = true;
     }
     public void PookingCompleted()
     {

@@ -99,6 +99,7 @@ public class PokeToyEatTests : EngineTest
         var m = Poking();
         Tap(Vector3.zero);
         Run(1.2f);
+        Assert.Empty(EngineHost.Errors);
         for (int i = 0; i < 5; i++)
         {
             Tap(new Vector3(0.1f * i, -0.1f * i, 0));
@@ -182,7 +183,7 @@ public class PokeToyEatTests : EngineTest
         Poked(m);
     }
 
-    [Fact] // Eating rules: a tap before StopHandAnim + 1 s is ignored, one after counts; a tap outside -4..4 places nothing.
+    [Fact] // Eating rules: a tap before StopHandAnim + 1 s is ignored, one after counts; a tap outside -4..4 places nothing and blocks no later tap.
     public void EatWaitsForHandEventAndArea()
     {
         Eat();
@@ -197,5 +198,7 @@ public class PokeToyEatTests : EngineTest
         Tap(new Vector3(6, 1, 0));
         Run(1f);
         Assert.Equal(2, Toppings);
+        Tap(new Vector3(-2, 1, 0));
+        Assert.Equal(3, Toppings);
     }
 }

@@ -136,7 +136,11 @@ public class AdsHandler : MonoBehaviour
         if (UnityEngine.Advertisements.Advertisement.isSupported)
         {
             Debug.Log("Call Unity Ad");
+#if UNITY_IOS
+            UnityEngine.Advertisements.Advertisement.Initialize(UnityIOS, TestMode);
+#else
             UnityEngine.Advertisements.Advertisement.Initialize(UnityAndroid, TestMode);
+#endif
         }       
     }
     public void ShowUnityAd()

@@ -167,6 +167,8 @@ public class CreateEatingMasks : MonoBehaviour
 
                         }
                     }
+
+                    previousMousePosition = currentMousePosition;
                 }
 
                 if (Input.GetMouseButtonUp(0))

@@ -120,6 +120,8 @@ public class CreatePeelingMasks : MonoBehaviour
                         
                     }
                 }
+
+                previousMousePosition = currentMousePosition;
             }
         }
 

@@ -157,16 +157,16 @@ public class DragDual : MonoBehaviour
 
     void ActivateTheHint()
     {
-        // Id 1 is shared, so DOTween.Pause(1) pauses this hint on every DragDual at once.
+        // Id 1 is shared, so DOTween.Kill(1) stops this hint on every DragDual at once.
         transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.5f, 0, 0f).SetLoops(-1, LoopType.Yoyo).SetId(1).SetEase(Ease.Linear).SetRelative();
 
     }
 
     void DeActivateTheHint()
     {
-        DOTween.Pause(1);
+        DOTween.Kill(1);
 
-        // Pausing leaves the scale mid-punch, so it is tweened back to one.
+        // Killing leaves the scale mid-punch, so it is tweened back to one.
         transform.DOScale(Vector3.one, 0.25f);
     }
 

@@ -208,7 +208,7 @@ public class DragForEggs : MonoBehaviour
 
 	void ActivateTheHint()
 	{
-		// The string id "salt" is shared by every DragForEggs, so pausing one hint pauses them
+		// The string id "salt" is shared by every DragForEggs, so stopping one hint stops them
 		// all.
 		transform.DOPunchScale (new Vector3 (0.1f,0.1f,0.1f), 0.5f, 0, 0f).SetLoops (-1, LoopType.Yoyo).SetId ("salt").SetEase (Ease.Linear).SetRelative ();
 
@@ -216,7 +216,7 @@ public class DragForEggs : MonoBehaviour
 
 	void DeActivateTheHint()
 	{
-		DOTween.Pause ("salt");
+		DOTween.Kill ("salt");
 
 		transform.DOScale (Vector3.one, 0.25f);
 	}

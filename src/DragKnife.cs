@@ -128,6 +128,11 @@ public class DragKnife : MonoBehaviour
             return;
 
         Cursor.visible = true;
+
+        // fire action up event
+        if (ActionUpEvent != null)
+            ActionUpEvent();
+
         // Release always freezes the animation and sends the knife back to local oldPos, wherever
         // it was dropped.
         targetMaterial.GetComponent<Animator>().speed = 0;

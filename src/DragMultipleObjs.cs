@@ -331,7 +331,7 @@ public class DragMultipleObjs : MonoBehaviour
     // tween hint tool for tap activate 
     void ActivateTheHint()
     {
-        // Pulse tagged with id 1; DeActivateTheHint pauses every tween with that id, so hints on
+        // Pulse tagged with id 1; DeActivateTheHint kills every tween with that id, so hints on
         // other tools share it.
         gameObject.transform.DOPunchScale(new Vector3(.1f, .1f, .1f), .5f, 0, 0)
              .SetLoops(-1, LoopType.Yoyo)
@@ -342,7 +342,7 @@ public class DragMultipleObjs : MonoBehaviour
 
     void DeActivateTheHint()
     {
-        DOTween.Pause(1);
+        DOTween.Kill(1);
         // Resets the scale the punch tween may have left mid-pulse.
         gameObject.transform.DOScale(Vector3.one, 0.25f);
     }

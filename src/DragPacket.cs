@@ -362,7 +362,7 @@ public class DragPacket : MonoBehaviour
         if (transform.Find("Parent/Shadow") != null)
             transform.Find("Parent/Shadow").gameObject.SetActive(true);
 
-        // Shares tween id 1 with the other drag scripts, so pausing hints affects them all.
+        // Shares tween id 1 with the other drag scripts, so stopping hints affects them all.
         gameObject.transform.DOPunchScale(new Vector3(.1f, .1f, .1f), .5f, 0, 0)
             .SetLoops(-1, LoopType.Yoyo)
             .SetId(1)
@@ -372,7 +372,7 @@ public class DragPacket : MonoBehaviour
 
     void DeActivateTheHint()
     {
-        DOTween.Pause(1);
+        DOTween.Kill(1);
         gameObject.transform.DOScale(Vector3.one, 0.25f);
 
         if (transform.Find("Parent/Shadow") != null)

@@ -50,7 +50,7 @@ public class DragTray : MonoBehaviour
 
     void DeActivateTheHint()
     {
-        DOTween.Pause(1);
+        DOTween.Kill(1);
         gameObject.transform.DOScale(new Vector3(1, 1, 1), 0.25f);
     }
 

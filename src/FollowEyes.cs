@@ -6,9 +6,9 @@ public class FollowEyes : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Both points are put in viewport space so the angle does not depend on screen resolution.
-        Vector2 v1 = Camera.main.WorldToViewportPoint(transform.position);
-        Vector2 v2 = Camera.main.ScreenToViewportPoint(Input.mousePosition);
+        // Both points are put in world space, whose axes share one scale on any screen shape.
+        Vector2 v1 = transform.position;
+        Vector2 v2 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         float f = AngleBetweenTwoPoints(v2, v1);
         transform.rotation = Quaternion.Euler(new Vector3(0, 0, f));
     }

@@ -57,6 +57,7 @@ public class PSM_Mob_PipebagFillingManager : MonoBehaviour {
     }
     public void OnClickPipeBag()
     {
+        GameObject.Find("PipebagParent").GetComponent<tk2dButtonMobin>().enabled = false;
         SoundManager.instance.PlaySingle(SoundManager.instance.click);
         SoundManager.instance.PlayCheeringSound();
         StartCoroutine(Co_OnClickPipeBag());

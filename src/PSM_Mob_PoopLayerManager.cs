@@ -45,6 +45,7 @@ public class PSM_Mob_PoopLayerManager : MonoBehaviour
 	public GameObject prefabPoop;
 	GameObject oldPoop;
 	GameObject oldFace;
+	GameObject newPoop;
 	public GameObject rays;
 	public GameObject shinnigstars;
 
@@ -255,6 +256,7 @@ public class PSM_Mob_PoopLayerManager : MonoBehaviour
 		GameObject poop = Instantiate(prefabPoop, Camera.main.ScreenToWorldPoint(Input.mousePosition), Quaternion.identity) as GameObject;
 		poop.GetComponent<SpriteRenderer>().sprite = EventSystem.current.currentSelectedGameObject.GetComponent<Image>().sprite;
 		poop.transform.SetParent(GameObject.Find("PoopMakingParent").transform);
+		newPoop = poop;
 		order++;
 		poop.GetComponent<SpriteRenderer>().sortingOrder = order;
 		poop.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
@@ -281,9 +283,9 @@ public class PSM_Mob_PoopLayerManager : MonoBehaviour
 		PlayerPrefs.SetInt("faceIndex", int.Parse(EventSystem.current.currentSelectedGameObject.gameObject.name));
 		GameObject poop = Instantiate(prefabPoop, Camera.main.ScreenToWorldPoint(Input.mousePosition), Quaternion.identity) as GameObject;
 		poop.GetComponent<SpriteRenderer>().sprite = EventSystem.current.currentSelectedGameObject.GetComponent<Image>().sprite;
-		// Parented to the spawned shape found by its clone name, so the face moves with it; a
-		// shape must already exist or Find returns null.
-		poop.transform.SetParent(GameObject.Find("ColorPoop(Clone)").transform);
+		// Parented to the newest spawned shape, so the face moves with it and is not destroyed
+		// with an older one; a shape must already exist or newPoop is null.
+		poop.transform.SetParent(newPoop.transform);
 		poop.name = "PoopFace";
 		order++;
 		poop.GetComponent<SpriteRenderer>().sortingOrder = order;

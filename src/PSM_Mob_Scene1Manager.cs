@@ -33,13 +33,13 @@ public class PSM_Mob_Scene1Manager : MonoBehaviour {
 
 
 	void Update () {
-		// Each frame the flag is set, the particle and sound are restarted and a new 5 second
-		// tween with the same id is started, so the id covers every copy and pause or play acts on
-		// all of them.
+		// Each frame the flag is set, the particle and sound are restarted; the 5 second tween is
+		// started only while none with its id is alive, and pause or play act on it by that id.
 		if (isShavingFoamWork == true) 
 		{
             GameObject.Find("ShavingFoamParent").transform.GetChild(2).GetComponent<ParticleSystem>().Play();
             SoundManager.instance.PlayMusicInDrag(SoundManager.instance.shavingFoam);
+			if (!DOTween.IsTweening("IdShavingCread"))
 			GameObject.Find("Shaving-Cream-Layer").transform.DOLocalMove(new Vector3(-0.744f,-0.53f),5f).SetId("IdShavingCread").SetEase(Ease.Linear).OnComplete(() => {
 
                 GameObject.Find("ShavingFoamParent").transform.GetChild(2).GetComponent<ParticleSystem>().Stop();

@@ -209,6 +209,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlayBackgroundMusic(AudioClip clip)
     {
+        efxBackgrondSource.volume = 1;
         efxBackgrondSource.clip = clip;
         efxBackgrondSource.Play();
     }

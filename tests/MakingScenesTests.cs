@@ -160,7 +160,7 @@ public class MakingScenesTests : EngineTest
         for (int k = 0; k < n; k++) { Drag(new Vector3(4.22f, 0, 0), new Vector3(3.5f, 2, 0)); Run(3.7f); }
     }
 
-    [Fact] // Job 5: four rounds of two scoops and a tap; the bag fills, colours change per round, bags line up, Next loads the layers after the fade.
+    [Fact] // Job 5: four rounds of two scoops and a double tap that fills once; the bag fills, colours change per round, bags line up, Next loads the layers after the fade.
     public void PipebagFourRoundsThenNext()
     {
         var m = FillScene();
@@ -168,7 +168,7 @@ public class MakingScenesTests : EngineTest
         for (int r = 0; r < 4; r++)
         {
             Scoops(2); Run(0.5f);
-            Tap(Vector3.zero); Run(0.5f);
+            Tap(Vector3.zero); Tap(Vector3.zero); Run(0.5f);
             Assert.Same(m.spritePipebag2, SpriteOf("PipebagParent/Pipebag"));
             Run(2f);
             if (r == 3) break;
@@ -234,7 +234,7 @@ public class MakingScenesTests : EngineTest
 
     static void Hold(Vector3 p, float seconds) { EngineHost.Press(p); Run(seconds); EngineHost.Release(); Step(); }
 
-    [Fact] // Job 6: four layers piped by holding the bag, then shape 2 and face 3; layers shown in their colours, indices stored, face on the shape, Next loads selection.
+    [Fact] // Job 6: four layers piped by holding the bag, then shape 2 twice and face 3 before the second lands; layers shown in their colours, indices stored, face on the shape, Next loads selection.
     public void LayersShapeFaceThenNext()
     {
         var m = LayerScene();
@@ -257,6 +257,7 @@ public class MakingScenesTests : EngineTest
         Near(new Vector3(5, -4, 0), Obj("BtnTask2").transform.localPosition);
         m.OnClickBtnTask2(Obj("BtnTask2"));
         Select("PoopColors/2", m.OnClickSetPoop); Run(0.6f);
+        Select("PoopColors/2", m.OnClickSetPoop);
         m.OnClickBtnTask3(Obj("BtnTask3"));
         Select("PoopFace/3", m.OnClickSetFace); Run(0.6f);
         Assert.Equal(2, PlayerPrefs.GetInt("poopIndex"));

@@ -200,7 +200,7 @@ public class StartScenesTests : EngineTest
         return new[] { UiBtn("BtnTask2"), UiBtn("BtnTask3"), UiBtn("BtnNext"), UiBtn("BtnSkip") };
     }
 
-    // Plays Scene1: packets into the bowl, borax stir, bottles (tap, 5 s foam hold, 3 glue taps), two stirs, Next.
+    // Plays Scene1: packets into the bowl, borax stir, bottles (tap, 5 s foam hold in two presses and a press after it, 3 glue taps), two stirs, Next.
     [Fact]
     public void StartScenesSlimeMakingToNext()
     {
@@ -226,8 +226,18 @@ public class StartScenesTests : EngineTest
         Drag(new Vector3(3.7f, 0), new Vector3(1, 0));
         Run(0.6f);
         EngineHost.Press(new Vector3(1, 1.8f));
-        Run(5.2f);
+        Run(1f);
         EngineHost.Release();
+        Step();
+        EngineHost.Press(new Vector3(1, 1.8f));
+        Run(4.2f);
+        EngineHost.Release();
+        Step();
+        EngineHost.Press(new Vector3(1, 1.8f));
+        Run(0.2f);
+        EngineHost.Release();
+        Step();
+        Assert.Empty(EngineHost.Errors);
         Run(1.6f);
         Drag(new Vector3(3.7f, 0), new Vector3(1, 0));
         Run(0.6f);

@@ -307,7 +307,7 @@ public class ToolsTests : EngineTest
         Assert.False(e.hint.activeSelf);
     }
 
-    [Fact] // 20: tool mode stamps under the tool on every held frame and sets the tool on the hit point, never counting
+    [Fact] // 20: tool mode stamps under the tool on every held frame the pointer moved and sets the tool on the hit point, never counting
     public void ToolsEatingToolModeStampsWithoutCounting()
     {
         var e = Eater(CreateEatingMasks.Type.PeelingTool);
@@ -318,6 +318,9 @@ public class ToolsTests : EngineTest
         Assert.Equal(4, Masks());
         Near(new Vector3(1, 1), e.tool.transform.position);
         Assert.Empty(rx.Got);
+        EngineHost.Press(new Vector3(3, 3));
+        Step(3);
+        Assert.Equal(5, Masks());
     }
 
     CreatePeelingMasks Peel(int total)
@@ -345,6 +348,18 @@ public class ToolsTests : EngineTest
         p.ResetPeeling();
         Step();
         Assert.Equal(0, Masks());
+    }
+
+    [Fact] // 20: the peeler's tool mode stamps under the tool once while the pointer is held still
+    public void ToolsPeelToolModeHeldStillStampsOnce()
+    {
+        var p = Peel(3);
+        p.type = CreatePeelingMasks.Type.PeelingTool;
+        p.tool = Obj("Tool", new Vector3(1, 0, 5));
+        EngineHost.Press(new Vector3(3, 3));
+        Step(3);
+        Assert.Equal(1, Masks());
+        Assert.Empty(rx.Got);
     }
 
     [Fact] // 20: swiping back over already stamped spots neither stamps nor counts; a fresh spot then completes

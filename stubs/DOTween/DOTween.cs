@@ -212,23 +212,35 @@ namespace DG.Tweening
         /// <summary>Pauses every tween with this id (or this target); returns how many.</summary>
         public static int Pause(object targetOrId)
         {
-            return Each(targetOrId, true);
+            return Each(targetOrId, t => t.paused = true);
         }
 
         /// <summary>Resumes every tween with this id (or this target); returns how many.</summary>
         public static int Play(object targetOrId)
         {
-            return Each(targetOrId, false);
+            return Each(targetOrId, t => t.paused = false);
         }
 
-        static int Each(object targetOrId, bool pause)
+        /// <summary>Kills every tween with this id (or this target) where it is; returns how many.</summary>
+        public static int Kill(object targetOrId)
+        {
+            return Each(targetOrId, t => t.Kill());
+        }
+
+        /// <summary>True while a tween with this id (or this target) is alive, paused or not.</summary>
+        public static bool IsTweening(object targetOrId)
+        {
+            return Each(targetOrId, t => { }) > 0;
+        }
+
+        static int Each(object targetOrId, Action<Tween> act)
         {
             int count = 0;
             foreach (Tween t in tweens)
             {
                 if (!t.dead && targetOrId != null && (Equals(t.id, targetOrId) || ReferenceEquals(t.target, targetOrId)))
                 {
-                    t.paused = pause;
+                    act(t);
                     count++;
                 }
             }

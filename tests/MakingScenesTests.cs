@@ -232,8 +232,6 @@ public class MakingScenesTests : EngineTest
         return m;
     }
 
-    static void Hold(Vector3 p, float seconds) { EngineHost.Press(p); Run(seconds); EngineHost.Release(); Step(); }
-
     [Fact] // Job 6: four layers piped by holding the bag, then shape 2 twice and face 3 before the second lands; layers shown in their colours, indices stored, face on the shape, Next loads selection.
     public void LayersShapeFaceThenNext()
     {

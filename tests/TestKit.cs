@@ -89,6 +89,17 @@ public abstract class EngineTest
     }
 
     /// <summary>
+    /// Presses at p, holds it still for that much game time, and releases.
+    /// </summary>
+    public static void Hold(Vector3 p, float seconds)
+    {
+        EngineHost.Press(p);
+        Run(seconds);
+        EngineHost.Release();
+        Step();
+    }
+
+    /// <summary>
     /// Presses at from, moves in steps to to, and releases there.
     /// </summary>
     public static void Drag(Vector3 from, Vector3 to, int steps = 6)

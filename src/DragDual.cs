@@ -60,10 +60,10 @@ public class DragDual : MonoBehaviour
 
 	void OnMouseDrag()
 	{
-        Vector3 vector3 = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
-        Vector3 vector = Camera.main.ScreenToWorldPoint(vector3) + offset;
+        Vector3 curScreenPoint = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
+        Vector3 curPosition = Camera.main.ScreenToWorldPoint(curScreenPoint) + offset;
         // z is fixed at 4 whatever the camera depth.
-        Vector3 vector2 = new Vector3(vector.x, vector.y, 4f);
+        Vector3 newPos = new Vector3(curPosition.x, curPosition.y, 4f);
 
         if (ActionMoveEvent != null)
             ActionMoveEvent();
@@ -77,7 +77,7 @@ public class DragDual : MonoBehaviour
                 currentPosition = Input.mousePosition;
                 DeActivateTheHint();
 
-                transform.position = vector2;
+                transform.position = newPos;
             }
         }
     }

@@ -84,16 +84,16 @@ public class DragForEggs : MonoBehaviour
 	}
 	void OnMouseDrag()
 	{
-		Vector3 vector3 = new Vector3( Input.mousePosition.x, Input.mousePosition.y, 0);
-		Vector3 vector = Camera.main.ScreenToWorldPoint(vector3) + offset;
-		Vector3 vector2 = new Vector3(vector.x, vector.y, 4f);
+		Vector3 curScreenPoint = new Vector3( Input.mousePosition.x, Input.mousePosition.y, 0);
+		Vector3 curPosition = Camera.main.ScreenToWorldPoint(curScreenPoint) + offset;
+		Vector3 newPos = new Vector3(curPosition.x, curPosition.y, 4f);
 
 		if (ActionMoveEvent != null)
 			ActionMoveEvent ();
 
 		if (isDragWork)
 		{
-			transform.position = vector2;
+			transform.position = newPos;
 		}
 
 	}

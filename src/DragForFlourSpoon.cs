@@ -91,17 +91,17 @@ public class DragForFlourSpoon : MonoBehaviour
 
     void OnMouseDrag()
     {
-        var temp = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
-        var temp2 = Camera.main.ScreenToWorldPoint(temp) + offset;
+        var curScreenPoint = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
+        var curPosition = Camera.main.ScreenToWorldPoint(curScreenPoint) + offset;
         // Depth is pinned at 4 while dragging.
-        var temp3 = new Vector3(temp2.x, temp2.y, 4f);
+        var newPos = new Vector3(curPosition.x, curPosition.y, 4f);
 
         {
             if (ActionMoveEvent != null)
                 ActionMoveEvent();
 
             if (isDragWork)
-                transform.position = temp3;
+                transform.position = newPos;
 
         }
 

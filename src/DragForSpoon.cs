@@ -66,9 +66,9 @@ public class DragForSpoon : MonoBehaviour
 
     void OnMouseDrag()
     {
-        var temp = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
-        var temp2 = Camera.main.ScreenToWorldPoint(temp) + offset;
-        var temp3 = new Vector3(temp2.x, temp2.y, 4f);
+        var curScreenPoint = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
+        var curPosition = Camera.main.ScreenToWorldPoint(curScreenPoint) + offset;
+        var newPos = new Vector3(curPosition.x, curPosition.y, 4f);
 
 
         if (ActionMoveEvent != null)
@@ -115,9 +115,9 @@ public class DragForSpoon : MonoBehaviour
 
                 // Clamped to the public BL and TR, not the bowl corners, so the spoon may leave
                 // the bowl area and the mix pauses. Depth is set to 0 here.
-                var a = Mathf.Clamp(temp3.x, BL.position.x, TR.position.x);
-                var b = Mathf.Clamp(temp3.y, BL.position.y, TR.position.y);
-                transform.position = new Vector3(a, b, 0);
+                var clampedX = Mathf.Clamp(newPos.x, BL.position.x, TR.position.x);
+                var clampedY = Mathf.Clamp(newPos.y, BL.position.y, TR.position.y);
+                transform.position = new Vector3(clampedX, clampedY, 0);
             }
             else
             {

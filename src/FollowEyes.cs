@@ -7,10 +7,10 @@ public class FollowEyes : MonoBehaviour
     void Update()
     {
         // Both points are put in world space, whose axes share one scale on any screen shape.
-        Vector2 v1 = transform.position;
-        Vector2 v2 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        float f = AngleBetweenTwoPoints(v2, v1);
-        transform.rotation = Quaternion.Euler(new Vector3(0, 0, f));
+        Vector2 eyePosition = transform.position;
+        Vector2 pointerPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        float angle = AngleBetweenTwoPoints(pointerPosition, eyePosition);
+        transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
     }
     float AngleBetweenTwoPoints(Vector3 a, Vector3 b)
     {

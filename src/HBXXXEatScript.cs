@@ -14,7 +14,7 @@ public class HBXXXEatScript : MonoBehaviour
     public event Action ActionMoveEvent;
     public event Action ActionUpEvent;
     Vector3 screenPoint;
-    Vector3 offset;
+    Vector3 tapPoint;
     bool top1 = true;
     bool isTapDownWork = true;
     public Sprite[] sprite1;
@@ -54,10 +54,10 @@ public class HBXXXEatScript : MonoBehaviour
         if (isTapDownWork)
         {
             Debug.Log("OnMouseDown");
-            offset = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y,
+            tapPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y,
             screenPoint.z));
             // Only taps inside the world-space square from -4 to 4 on both axes place a topping.
-            if (offset.x < 4 && offset.x > -4 && offset.y < 4 && offset.y > -4)
+            if (tapPoint.x < 4 && tapPoint.x > -4 && tapPoint.y < 4 && tapPoint.y > -4)
             {
                 Debug.Log("Started Eating");
                 Debug.Log("top1" + top1 + "     toppingStart" + toppingStart);
@@ -66,8 +66,8 @@ public class HBXXXEatScript : MonoBehaviour
                     // Cleared only when a tap is taken; input stays blocked until StopAnim's timer sets
                     // it back.
                     isTapDownWork = false;
-                    Hand.transform.DOMove(new Vector3(offset.x, offset.y, 0), 0.8f);
-                    GameObject top = Instantiate(topping1, new Vector3(offset.x, offset.y, 0), Quaternion.identity);
+                    Hand.transform.DOMove(new Vector3(tapPoint.x, tapPoint.y, 0), 0.8f);
+                    GameObject top = Instantiate(topping1, new Vector3(tapPoint.x, tapPoint.y, 0), Quaternion.identity);
                     // poopIndex must be a valid index into sprite1.
                     top.GetComponent<SpriteRenderer>().sprite = sprite1[GameManager.Instance.poopIndex];
                     top.transform.parent = GameObject.Find("ToppingParent").transform;

@@ -21,7 +21,7 @@ public class PSM_Mob_PokeMake : MonoBehaviour {
                 // Clicks are blocked for 0.25 seconds, the length of the punch tween, so pokes
                 // cannot stack.
                 isClickEnable = false;
-                GameObject n = Instantiate(poke, hitData.point, Quaternion.identity);
+                GameObject topping = Instantiate(poke, hitData.point, Quaternion.identity);
                 GameObject.Find("PoopActivityParent").transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.25f, 1, 1);
                 TimersManager.SetTimer(this, 0.25f, delegate
                 {
@@ -29,10 +29,10 @@ public class PSM_Mob_PokeMake : MonoBehaviour {
                 });                
                 // The topping starts at zero scale and grows to full size after it is parented
                 // under ToppingParent.
-                n.transform.localScale = new Vector3(0, 0, 0);
-                n.transform.SetParent(GameObject.Find("ToppingParent").transform);
+                topping.transform.localScale = new Vector3(0, 0, 0);
+                topping.transform.SetParent(GameObject.Find("ToppingParent").transform);
                 SoundManager.instance.PlayIndependentSound(SoundManager.instance.relaxing[Random.Range(0, SoundManager.instance.relaxing.Length)]);
-                n.transform.DOScale(new Vector3(1, 1, 1), 0.5f).OnComplete(delegate
+                topping.transform.DOScale(new Vector3(1, 1, 1), 0.5f).OnComplete(delegate
                 {
 
                 });

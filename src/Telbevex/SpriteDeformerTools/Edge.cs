@@ -21,8 +21,8 @@ namespace Telbevex.SpriteDeformerTools
         public Vector2 GetClosest(Vector2 point)
         {
             Vector2 d = point2.spritePosition - point1.spritePosition;
-            float gg = d.x * d.x + d.y * d.y;
-            float t = Mathf.Clamp01(((point.x - point1.spritePosition.x) * d.x + (point.y - point1.spritePosition.y) * d.y) / gg);
+            float lengthSqr = d.x * d.x + d.y * d.y;
+            float t = Mathf.Clamp01(((point.x - point1.spritePosition.x) * d.x + (point.y - point1.spritePosition.y) * d.y) / lengthSqr);
             return point1.spritePosition + t * d;
         }
         /// <summary>

@@ -112,7 +112,7 @@ public class DragForEggs : MonoBehaviour
 
 				// Dragging is disabled at once, so the egg cannot be grabbed again during the 1 s
 				// move or the crack.
-				gameObject.transform.DOLocalMove (new Vector3(toolUpBowlPos.x, toolUpBowlPos.y, toolUpBowlPos.z), 1f).OnComplete (CrackTheEgg);
+				gameObject.transform.DOLocalMove (toolUpBowlPos, 1f).OnComplete (CrackTheEgg);
 
 				isDragWork = false;
 				DeActivateTheHint ();

@@ -176,7 +176,7 @@ public class PSM_Mob_PipebagFillingManager : MonoBehaviour {
     /// </summary>
     IEnumerator ShowInter()
     {
-        GameObject loadingScreen = (GameObject)Instantiate(Resources.Load("LoadingCanvas/LoadingCanvas") as GameObject);
+        GameObject loadingScreen = Instantiate(Resources.Load("LoadingCanvas/LoadingCanvas") as GameObject);
         loadingScreen.GetComponent<FadeScreen>().FadeInLoadingScreen(0.1f);
 
         yield return new WaitForSeconds(0.1f);

@@ -253,7 +253,7 @@ public class PSM_Mob_PoopLayerManager : MonoBehaviour
 		PlayerPrefs.SetInt("poopIndex", int.Parse(EventSystem.current.currentSelectedGameObject.gameObject.name));
 		// Spawns at the touch point, then jumps into place with a half-turn out and back over 0.5
 		// s.
-		GameObject poop = Instantiate(prefabPoop, Camera.main.ScreenToWorldPoint(Input.mousePosition), Quaternion.identity) as GameObject;
+		GameObject poop = Instantiate(prefabPoop, Camera.main.ScreenToWorldPoint(Input.mousePosition), Quaternion.identity);
 		poop.GetComponent<SpriteRenderer>().sprite = EventSystem.current.currentSelectedGameObject.GetComponent<Image>().sprite;
 		poop.transform.SetParent(GameObject.Find("PoopMakingParent").transform);
 		newPoop = poop;
@@ -281,7 +281,7 @@ public class PSM_Mob_PoopLayerManager : MonoBehaviour
 		GameObject.Find("BtnNext").GetComponent<BtnInOutManager>().BtnInn();
 		// Face button name must parse as an integer; it is saved as faceIndex.
 		PlayerPrefs.SetInt("faceIndex", int.Parse(EventSystem.current.currentSelectedGameObject.gameObject.name));
-		GameObject poop = Instantiate(prefabPoop, Camera.main.ScreenToWorldPoint(Input.mousePosition), Quaternion.identity) as GameObject;
+		GameObject poop = Instantiate(prefabPoop, Camera.main.ScreenToWorldPoint(Input.mousePosition), Quaternion.identity);
 		poop.GetComponent<SpriteRenderer>().sprite = EventSystem.current.currentSelectedGameObject.GetComponent<Image>().sprite;
 		// Parented to the newest spawned shape, so the face moves with it and is not destroyed
 		// with an older one; a shape must already exist or newPoop is null.

@@ -52,10 +52,9 @@ public class PSM_Mob_ToyManager : MonoBehaviour
         SoundManager.instance.PlaySingle(SoundManager.instance.click);
         GameObject.Find("FlipHint").GetComponent<HandHint>().HideClickHint();
         toyActivityParent.transform.DOPunchPosition(new Vector3(0, 1.8f, 0), 0.5f, 1, 0.5f);
-        Vector3 v = toyActivityParent.transform.Find("PoopParentFront").transform.lossyScale;
         // A front squashed to zero width means the back is showing. Each flip shrinks the visible
         // side to zero width first and grows the other side only when that completes.
-        if (v.x.Equals(0))
+        if (toyActivityParent.transform.Find("PoopParentFront").transform.lossyScale.x.Equals(0))
         {
             toyActivityParent.transform.Find("PoopParentBack").transform.DOScale(new Vector3(0, 1, 1), 0.5f).OnComplete(() =>
             {

@@ -186,7 +186,7 @@ public class SimpleDrag3D : MonoBehaviour
                         // z is flattened to 0. Parenting under maskParent lets ResetPeeling find
                         // and remove every stamp.
                         Vector3 circlePos = new Vector3(hit.point.x, hit.point.y, 0);
-                        GameObject newMask = Instantiate(mask, circlePos, Quaternion.identity) as GameObject;
+                        GameObject newMask = Instantiate(mask, circlePos, Quaternion.identity);
                         newMask.transform.SetParent(maskParent.transform);
                     }
                 }

@@ -11,7 +11,7 @@ public class tk2dScaleWithCamera : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		int targetHeight = Mathf.RoundToInt((((float)targetWidth/(float)Screen.width)*Screen.height));
+		int targetHeight = Mathf.RoundToInt((((float)targetWidth/Screen.width)*Screen.height));
 		// Example: targetWidth 640 on a 1280×720 screen gives height 360 and size 1.8.
 		tk2dCamera.Instance.CameraSettings.orthographicSize = (targetHeight/pixelsToUnits)/2;
 	}
